@@ -68,7 +68,7 @@ namespace WelroTo.Classes
         string settingsPath     = GetZalvoviaProductSettingsPath();
         if (settingsPath.Length > 0)
         { 
-          string xmlFileName      = settingsPath + "\\Database Sets.xml";
+          string xmlFileName      = Path.Combine(settingsPath, "Database Sets.xml");
           if (File.Exists(xmlFileName))
           { 
             // use xml text reader to open the file and initialize the lists

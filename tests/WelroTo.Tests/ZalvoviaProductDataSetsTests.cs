@@ -1,0 +1,68 @@
+using Microsoft.Win32;
+using WelroTo.Classes;
+using WelroTo.Models;
+using Xunit;
+
+namespace WelroTo.Tests
+{
+  public class ZalvoviaProductDataSetsTests
+  {
+    [Fact]
+    public void EquipmentHireDataSetsComeFromTheSettingsPathXml()
+    {
+      string settingsFolder = EquipmentHireSettings.Write(
+        "Main Set", "/data/main.mdb",
+        "Head Office", "Provider=SQLOLEDB;Data Source=dbhost;Initial Catalog=hire");
+      try
+      {
+        ZalvoviaProductDataSets productDS = new ZalvoviaProductDataSets(EnumZalvoviaProduct.ZalvoviaEquipmentHire);
+        productDS.LoadDataSets();
+
+        Assert.Equal(2, productDS.ZalvoviaDataSets.Count);
+        ZalvoviaDataSet access = productDS.ZalvoviaDataSets[0];
+        Assert.Equal("Main Set", access.DataSetName);
+        Assert.Equal("/data/main.mdb", access.ZalvoviaPath);
+        Assert.Equal(EnumZalvoviaDatabaseType.Access, access.ZalvoviaDatabaseType);
+        Assert.Equal(EnumZalvoviaProduct.ZalvoviaEquipmentHire, access.ZalvoviaProduct);
+        ZalvoviaDataSet sql = productDS.GetZalvoviaDataSetByName("  head OFFICE ");
+        Assert.Same(productDS.ZalvoviaDataSets[1], sql);
+        Assert.Equal("Provider=SQLOLEDB;Data Source=dbhost;Initial Catalog=hire", sql.ZalvoviaPath);
+        Assert.Equal(EnumZalvoviaDatabaseType.MSSQL, sql.ZalvoviaDatabaseType);
+        Assert.Null(productDS.GetZalvoviaDataSetByName("Branch"));
+      }
+      finally
+      {
+        EquipmentHireSettings.Remove(settingsFolder);
+      }
+    }
+
+    [Fact]
+    public void ProcurementDataSetComesFromTheRegistrySqlSettings()
+    {
+      using (RegistryKey rKey = Registry.CurrentUser.CreateSubKey("Software\\Khaya"))
+      {
+        rKey.SetValue("SQLDBName", "khayadb");
+        rKey.SetValue("SQLLoginName", "buyer");
+        rKey.SetValue("SQLPassword", "secret");
+        rKey.SetValue("SQLServerName", "dbhost");
+      }
+      try
+      {
+        ZalvoviaProductDataSets productDS = new ZalvoviaProductDataSets(EnumZalvoviaProduct.ZalvoviaProcurement);
+        productDS.LoadDataSets();
+
+        ZalvoviaDataSet zalvoviaDS = Assert.Single(productDS.ZalvoviaDataSets);
+        Assert.Equal("Default Dataset", zalvoviaDS.DataSetName);
+        Assert.Equal(EnumZalvoviaDatabaseType.MSSQL, zalvoviaDS.ZalvoviaDatabaseType);
+        Assert.Contains("SERVER=dbhost;", zalvoviaDS.ZalvoviaPath);
+        Assert.Contains("User Id=buyer;", zalvoviaDS.ZalvoviaPath);
+        Assert.Contains("Password=secret;", zalvoviaDS.ZalvoviaPath);
+        Assert.EndsWith("Database=khayadb", zalvoviaDS.ZalvoviaPath);
+      }
+      finally
+      {
+        Registry.CurrentUser.DeleteSubKeyTree("Software\\Khaya", false);
+      }
+    }
+  }
+}
