@@ -1,0 +1,5 @@
+CREATE TABLE IF NOT EXISTS Item (
+  Code VARCHAR(50) NOT NULL PRIMARY KEY,
+  QuoteImageFileName VARCHAR(255),
+  QuoteImageData LONGBLOB
+);
