@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
-using Microsoft.Win32;
 using WelroTo.Classes;
 using WelroTo.Models;
 using Xunit;
@@ -92,13 +91,7 @@ namespace WelroTo.Tests
     [Fact]
     public void SqlServerDataSetRunsQueriesOnItsServer()
     {
-      using (RegistryKey rKey = Registry.CurrentUser.CreateSubKey("Software\\Khaya"))
-      {
-        rKey.SetValue("SQLDBName", "zalvovia");
-        rKey.SetValue("SQLLoginName", "zalvovia");
-        rKey.SetValue("SQLPassword", "zalvovia");
-        rKey.SetValue("SQLServerName", "localhost");
-      }
+      ProductSettings.WriteProcurement("localhost", "zalvovia", "zalvovia", "zalvovia");
       ZalvoviaDBContext dbContext = new ZalvoviaDBContext();
       string code = Guid.NewGuid().ToString("N");
       try
@@ -111,7 +104,7 @@ namespace WelroTo.Tests
       }
       finally
       {
-        Registry.CurrentUser.DeleteSubKeyTree("Software\\Khaya", false);
+        ProductSettings.RemoveProcurement();
         ZalvoviaDBParameters parameters = new ZalvoviaDBParameters();
         parameters.Add(new ZalvoviaDBParameter("code", code));
         dbContext.ExecuteNonQuery("DELETE FROM Item WHERE Code = ?", parameters);

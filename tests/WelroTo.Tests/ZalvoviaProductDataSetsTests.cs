@@ -1,4 +1,3 @@
-using Microsoft.Win32;
 using WelroTo.Classes;
 using WelroTo.Models;
 using Xunit;
@@ -10,7 +9,7 @@ namespace WelroTo.Tests
     [Fact]
     public void EquipmentHireDataSetsComeFromTheSettingsPathXml()
     {
-      string settingsFolder = EquipmentHireSettings.Write(
+      string settingsFolder = ProductSettings.WriteEquipmentHire(
         "Main Set", "/data/main.mdb",
         "Head Office", "Provider=SQLOLEDB;Data Source=dbhost;Initial Catalog=hire");
       try
@@ -32,20 +31,14 @@ namespace WelroTo.Tests
       }
       finally
       {
-        EquipmentHireSettings.Remove(settingsFolder);
+        ProductSettings.RemoveEquipmentHire(settingsFolder);
       }
     }
 
     [Fact]
     public void ProcurementDataSetComesFromTheRegistrySqlSettings()
     {
-      using (RegistryKey rKey = Registry.CurrentUser.CreateSubKey("Software\\Khaya"))
-      {
-        rKey.SetValue("SQLDBName", "khayadb");
-        rKey.SetValue("SQLLoginName", "buyer");
-        rKey.SetValue("SQLPassword", "secret");
-        rKey.SetValue("SQLServerName", "dbhost");
-      }
+      ProductSettings.WriteProcurement("dbhost", "buyer", "secret", "khayadb");
       try
       {
         ZalvoviaProductDataSets productDS = new ZalvoviaProductDataSets(EnumZalvoviaProduct.ZalvoviaProcurement);
@@ -61,7 +54,7 @@ namespace WelroTo.Tests
       }
       finally
       {
-        Registry.CurrentUser.DeleteSubKeyTree("Software\\Khaya", false);
+        ProductSettings.RemoveProcurement();
       }
     }
   }
