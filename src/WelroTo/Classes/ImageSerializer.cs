@@ -23,7 +23,7 @@ namespace WelroTo.Classes
         { 
           try
           {
-            File.WriteAllBytes(destinationPath + "\\" + fileName, imageData);
+            File.WriteAllBytes(Path.Combine(destinationPath, fileName), imageData);
           }
           catch (IOException iox)
           { 
