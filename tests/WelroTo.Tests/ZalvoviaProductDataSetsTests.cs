@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using Microsoft.Win32;
 using WelroTo.Classes;
 using WelroTo.Models;
 using Xunit;
@@ -32,6 +35,30 @@ namespace WelroTo.Tests
       finally
       {
         ProductSettings.RemoveEquipmentHire(settingsFolder);
+      }
+    }
+
+    [Fact]
+    public void EquipmentHireWithoutRegistrySettingsPathUsesTheDefaultFolder()
+    {
+      string configHome = Path.Combine(Path.GetTempPath(), "welroto-" + Guid.NewGuid().ToString("N"));
+      string oldConfigHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+      Directory.CreateDirectory(Path.Combine(configHome, "Zalvovia Equipment Hire"));
+      Directory.Move(ProductSettings.WriteEquipmentHire("Main Set", "/data/main.mdb"),
+        Path.Combine(configHome, "Zalvovia Equipment Hire", "Settings"));
+      Registry.CurrentUser.CreateSubKey(ProductSettings.EquipmentHireRegKeyName).SetValue("SettingsPath", "0");
+      Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome);
+      try
+      {
+        ZalvoviaProductDataSets productDS = new ZalvoviaProductDataSets(EnumZalvoviaProduct.ZalvoviaEquipmentHire);
+        productDS.LoadDataSets();
+
+        Assert.Equal("/data/main.mdb", productDS.GetZalvoviaDataSetByName("Main Set").ZalvoviaPath);
+      }
+      finally
+      {
+        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", oldConfigHome);
+        ProductSettings.RemoveEquipmentHire(configHome);
       }
     }
 

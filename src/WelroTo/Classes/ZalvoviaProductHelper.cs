@@ -125,6 +125,8 @@ namespace WelroTo.Classes
           break;
       }
 
+      // use this system's directory separator (Mono)
+      zalvoviaPath = zalvoviaPath.Replace('\\', Path.DirectorySeparatorChar);
       if (Directory.Exists(zalvoviaPath))
       {
         defaultSettingsDirPath = zalvoviaPath;
