@@ -54,6 +54,11 @@ namespace WelroTo.Tests
         productDS.LoadDataSets();
 
         Assert.Equal("/data/main.mdb", productDS.GetZalvoviaDataSetByName("Main Set").ZalvoviaPath);
+
+        // the key without a SettingsPath value also means the default folder
+        Registry.CurrentUser.CreateSubKey(ProductSettings.EquipmentHireRegKeyName).DeleteValue("SettingsPath");
+        productDS.LoadDataSets();
+        Assert.Equal("/data/main.mdb", productDS.GetZalvoviaDataSetByName("Main Set").ZalvoviaPath);
       }
       finally
       {
@@ -78,6 +83,11 @@ namespace WelroTo.Tests
         Assert.Contains("User Id=buyer;", zalvoviaDS.ZalvoviaPath);
         Assert.Contains("Password=secret;", zalvoviaDS.ZalvoviaPath);
         Assert.EndsWith("Database=khayadb", zalvoviaDS.ZalvoviaPath);
+
+        // a login without a stored password
+        Registry.CurrentUser.CreateSubKey(ProductSettings.ProcurementRegKeyName).DeleteValue("SQLPassword");
+        productDS.LoadDataSets();
+        Assert.Contains("User Id=buyer;Password=;", Assert.Single(productDS.ZalvoviaDataSets).ZalvoviaPath);
       }
       finally
       {

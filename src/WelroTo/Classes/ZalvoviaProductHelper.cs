@@ -89,7 +89,7 @@ namespace WelroTo.Classes
           case EnumZalvoviaProduct.ZalvoviaProperty: 
           case EnumZalvoviaProduct.ZalvoviaVehicleHire: 
           case EnumZalvoviaProduct.ZalvoviaEquipmentHire: 
-            settingsDirPath     = rKey.GetValue("SettingsPath").ToString();
+            settingsDirPath     = rKey.GetValue("SettingsPath", "").ToString();
             break;
         }         
       }
@@ -155,10 +155,10 @@ namespace WelroTo.Classes
           if (rKey != null)
           {
             // get the settings from the registry 
-            databaseName = rKey.GetValue("SQLDBName").ToString();
-            userName     = rKey.GetValue("SQLLoginName").ToString();
-            password     = rKey.GetValue("SQLPassword").ToString();
-            server       = rKey.GetValue("SQLServerName").ToString();
+            databaseName = rKey.GetValue("SQLDBName", "").ToString();
+            userName     = rKey.GetValue("SQLLoginName", "").ToString();
+            password     = rKey.GetValue("SQLPassword", "").ToString();
+            server       = rKey.GetValue("SQLServerName", "").ToString();
 
             ZalvoviaDataSet zalvoviaDS = new ZalvoviaDataSet{
               DataSetName     = "Default Dataset",
