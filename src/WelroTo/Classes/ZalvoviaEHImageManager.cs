@@ -91,14 +91,14 @@ namespace WelroTo.Classes
         param.Value = itemCode;
         parameters.Add(param);
 
-        DataTable dtAddresses = dbContext.ExecuteQueryDT(cmdText, parameters);
-        if (dtAddresses != null)
+        DataTable dtQuoteImage = dbContext.ExecuteQueryDT(cmdText, parameters);
+        if (dtQuoteImage != null)
         { 
-          if (dtAddresses.Rows.Count > 0)
+          if (dtQuoteImage.Rows.Count > 0)
           { 
-            if (dtAddresses.Rows[0][0] != DBNull.Value)
+            if (dtQuoteImage.Rows[0][0] != DBNull.Value)
             { 
-              imageData = (byte[])dtAddresses.Rows[0][0];
+              imageData = (byte[])dtQuoteImage.Rows[0][0];
             }
           }
         }
