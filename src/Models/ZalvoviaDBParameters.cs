@@ -55,13 +55,13 @@ namespace WelroTo.Models
     {
       get
       {
-        return (ZalvoviaDBParameter)_parameters[index];
+        return _parameters[index];
       }
     }   
 
     public IEnumerator GetEnumerator()
     {
-      return ((IEnumerable)this._parameters).GetEnumerator();
+      return _parameters.GetEnumerator();
     }
 
   }
