@@ -156,10 +156,8 @@ namespace WelroTo.Classes
       try
       {
         OpenConnection();        
-        int rowsAffected;
         OleDbCommand cmd    = PrepareCommand(query, parameters);
-        rowsAffected        = cmd.ExecuteNonQuery();
-        return rowsAffected;
+        return cmd.ExecuteNonQuery();
       }
       catch (Exception ex)
       {
